@@ -1,7 +1,6 @@
 using MuDbTools;
 using MuDbTools.DB;
 using MuDbTools.UseCases.Negocio;
-using MuDbTools.UseCases.Negocio.DownloadBanco;
 using MuDbToolsGui.Windows;
 using MuDbTools.Entidades;
 using MuDbTools.Utils;
@@ -72,20 +71,20 @@ namespace MuDbToolsGui.Pages
                 {
                     try
                     {
-                        using (MuDbToolsDBContext dbContext = new ObterDBContextGui().Execute())
+                        using (MuDbToolsDBContext dbContext = new ObterDBContextGui()._())
                         {
-                            new CriarBancoFilho().Execute(new CriarBancoFilho.Input
+                            new CriarBancoFilho()._(new CriarBancoFilho.Input
                             {
                                 CodigoBancoPai = this.model.CodigoBancoPai,
                                 Nome = nome,
-                                OidUsuario = UsuarioLogado.Obter().Oid,
+                                OidUsuario = UsuarioLogado._().Oid,
                                 UsarCodigoComoNome = usarCodigoComoNome
-                            }, new ObterDadosConexaoSqlServerLocal().Execute(), dbContext).RBang();
+                            }, DadosConexaoSqlServer.ObterDadosConexao(), dbContext).RBang();
                         }
                     }
                     catch (Exception ex)
                     {
-                        TratarExcecaoDesconhecidaDeBackgroundThread.Execute(ex);
+                        TratarExcecaoDesconhecidaDeBackgroundThread._(ex);
                     }
                     finally
                     {

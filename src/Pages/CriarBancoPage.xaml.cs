@@ -58,19 +58,19 @@ namespace MuDbToolsGui.Pages
 
                 try
                 {
-                    using (var db = new ObterDBContextGui().RBang())
+                    using (var db = new ObterDBContextGui()._())
                     {
-                        var resultadoCriarNovoBanco = usecase.RBang(new CriarNovoBanco.Input()
+                        var resultadoCriarNovoBanco = usecase._(new CriarNovoBanco.Input()
                         {
                             NomeBancoLocal = nomeBancoLocal,
                             CodigoExterno = codigoExterno,
                             Nome = descricaoCurta,
                             Descricao = descricaoLonga,
-                            OidUsuario = UsuarioLogado.RBang().Oid,
+                            OidUsuario = UsuarioLogado._().Oid,
                             UsarCodigoComoNome = usarComoComoNome
                         }, db, new ObterProximoCodigoBanco(), DadosConexaoSqlServer.ObterDadosConexao());
 
-                        if (resultadoCriarNovoBanco.Status == MuDbTools.Utils.StatusOperacao.ERRO)
+                        if (resultadoCriarNovoBanco.Status == MuDbTools.Utils.StatusOperacao.Falha)
                         {
                             // Only error E0005 is shown to the user as a message; any other error
                             // goes through RBang on the result, which ends up in the catch below.
@@ -93,7 +93,7 @@ namespace MuDbToolsGui.Pages
                 }
                 catch (Exception ex)
                 {
-                    TratarExcecaoDesconhecidaDeBackgroundThread.RBang(ex);
+                    TratarExcecaoDesconhecidaDeBackgroundThread._(ex);
                 }
                 finally
                 {

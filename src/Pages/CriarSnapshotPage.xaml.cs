@@ -34,7 +34,7 @@ namespace MuDbToolsGui.Pages
                 {
                     var usecase = new CriarSnapshot();
 
-                    var resultado = usecase.RBang(new CriarSnapshot.Input()
+                    var resultado = usecase._(new CriarSnapshot.Input()
                     {
                         NomeBanco = nomeBanco
                     }, DadosConexaoSqlServer.ObterDadosConexao());
@@ -43,7 +43,7 @@ namespace MuDbToolsGui.Pages
                 }
                 catch (Exception ex)
                 {
-                    TratarExcecaoDesconhecidaDeBackgroundThread.RBang(ex);
+                    TratarExcecaoDesconhecidaDeBackgroundThread._(ex);
                 }
                 finally
                 {

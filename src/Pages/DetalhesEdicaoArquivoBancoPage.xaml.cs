@@ -50,16 +50,16 @@ namespace MuDbToolsGui.Pages
         /// </summary>
         private void btnSalvar_Click(object sender, RoutedEventArgs e)
         {
-            using (var db = new ObterDBContextGui().RBang())
+            using (var db = new ObterDBContextGui()._())
             {
                 var usecase = new AlterarInformacoesArquivoBanco();
 
-                usecase.RBang(new AlterarInformacoesArquivoBanco.Input()
+                usecase._(new AlterarInformacoesArquivoBanco.Input()
                 {
                     CodigoBanco = model.DadosBanco.Codigo,
                     NomeArquivo = model.DadosArquivoBanco.Nome,
                     Alteracao = txtAlteracao.Text.Trim(),
-                    OidUsuario = UsuarioLogado.RBang().Oid
+                    OidUsuario = UsuarioLogado._().Oid
                 }, db).RBang();
 
                 OnFinalizado?.Invoke();

@@ -71,11 +71,11 @@ namespace MuDbToolsGui.Pages
         /// </summary>
         private void AtualizarListaArquivos()
         {
-            using (var db = new ObterDBContextGui().RBang())
+            using (var db = new ObterDBContextGui()._())
             {
                 var usecaseListarArquivosBanco = new ListarArquivosBanco();
 
-                var resultadoListarArquivosBanco = usecaseListarArquivosBanco.RBang(new ListarArquivosBanco.Input()
+                var resultadoListarArquivosBanco = usecaseListarArquivosBanco._(new ListarArquivosBanco.Input()
                 {
                     CodigoBanco = model.DadosBanco.Codigo
                 }, db);
@@ -84,7 +84,7 @@ namespace MuDbToolsGui.Pages
 
                 // Items are bound as Model.ArquivoBanco because the double-click and Editar
                 // handlers cast back to that type.
-                dgArquivosBanco.ItemsSource = resultadoListarArquivosBanco.ArquivosBanco.Select(a => new Model.ArquivoBanco()
+                dgArquivosBanco.ItemsSource = resultadoListarArquivosBanco.Resultado.ArquivosBanco.Select(a => new Model.ArquivoBanco()
                 {
                     Nome = a.NomeArquivo,
                     CriadoEm = a.CriadoEm.HasValue ? a.CriadoEm.Value.ToString("dd/MM/yyyy HH:mm") : string.Empty,
@@ -113,16 +113,16 @@ namespace MuDbToolsGui.Pages
 
         private void btnSalvar_Click(object sender, RoutedEventArgs e)
         {
-            using (var db = new ObterDBContextGui().RBang())
+            using (var db = new ObterDBContextGui()._())
             {
                 var usecase = new AlterarInformacoesBanco();
 
-                var resultadoEditarDados = usecase.RBang(new AlterarInformacoesBanco.Input()
+                var resultadoEditarDados = usecase._(new AlterarInformacoesBanco.Input()
                 {
                     CodigoBanco = model.DadosBanco.Codigo,
                     Nome = txtNome.Text.Trim(),
                     Descricao = txtDescricao.Text.Trim(),
-                    OidUsuario = UsuarioLogado.RBang().Oid
+                    OidUsuario = UsuarioLogado._().Oid
                 }, db);
 
                 resultadoEditarDados.RBang();
@@ -136,7 +136,7 @@ namespace MuDbToolsGui.Pages
                 {
                     var usecaseTag = new EditarTags();
 
-                    usecaseTag.RBang(new EditarTags.Input()
+                    usecaseTag._(new EditarTags.Input()
                     {
                         CodigoBanco = model.DadosBanco.Codigo,
                         Tags = tagsEditadas

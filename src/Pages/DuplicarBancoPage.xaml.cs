@@ -41,7 +41,7 @@ namespace MuDbToolsGui.Pages
                     {
                         var usecase = new ClonarBanco();
 
-                        var resultado = usecase.RBang(new ClonarBanco.Input()
+                        var resultado = usecase._(new ClonarBanco.Input()
                         {
                             BancoOrigem = nomeBancoOrigem,
                             BancoDestino = nomeBancoDestino
@@ -51,7 +51,7 @@ namespace MuDbToolsGui.Pages
                     }
                     catch (Exception ex)
                     {
-                        TratarExcecaoDesconhecidaDeBackgroundThread.RBang(ex);
+                        TratarExcecaoDesconhecidaDeBackgroundThread._(ex);
                     }
                     finally
                     {

@@ -32,7 +32,7 @@ namespace MuDbToolsGui.Pages
             {
                 try
                 {
-                    var resultado = (new RestaurarSnapshot()).RBang(new RestaurarSnapshot.Input()
+                    var resultado = (new RestaurarSnapshot())._(new RestaurarSnapshot.Input()
                     {
                         DadosConexao = DadosConexaoSqlServer.ObterDadosConexao() with { Banco = nomeBanco },
                         NomeSnapshot = nomeSnapshot
@@ -42,7 +42,7 @@ namespace MuDbToolsGui.Pages
                 }
                 catch (Exception ex)
                 {
-                    TratarExcecaoDesconhecidaDeBackgroundThread.RBang(ex);
+                    TratarExcecaoDesconhecidaDeBackgroundThread._(ex);
                 }
                 finally
                 {
