@@ -1,3 +1,4 @@
+using MuDbTools.UseCases.Negocio;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -29,10 +30,20 @@ namespace MuDbToolsGui.Pages
         /// </summary>
         private void AtualizarListaArquivosBanco()
         {
+            using (var db = new ObterDBContextGui()._())
+            {
+                this.dgArquivosBanco.ItemsSource = new ListarArquivosBanco()._(new ListarArquivosBanco.Input()
+                {
+                    CodigoBanco = this.model.CodigoBanco
+                }, db).RBang().ArquivosBanco;
+            }
         }
 
         private void BotaoMaisInformacoesClicado(object sender, RoutedEventArgs e)
         {
+            var arquivo = (sender as Button).DataContext as ListarArquivosBanco.Output.ArquivoBanco;
+
+            MessageBox.Show($"Arquivo: {arquivo.NomeArquivo}\nCriado em: {arquivo.CriadoEm:dd/MM/yyyy HH:mm}\nCriado por: {arquivo.CriadoPorNome}\nAlteração: {arquivo.Alteracao}");
         }
         /// <summary>
         /// Shared with the other pages through using static.

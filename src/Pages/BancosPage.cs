@@ -11,15 +11,12 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Threading;
 using MuDbTools.UseCases.Negocio;
-using MuDbTools.UseCases.Negocio.DownloadBanco.Response;
 using MuDbToolsGui.Windows;
 using MuDbTools.Utils;
 using Button = System.Windows.Controls.Button;
 using TextBox = System.Windows.Controls.TextBox;
 using Window = System.Windows.Window;
 using MuDbToolsGui.Pages;
-using MuDbTools.UseCases.Negocio.BancoOperacao;
-using MuDbTools.UseCases.Negocio.BancoOperacao.BancoOperacao_Arquivo;
 
 namespace MuDbToolsGui.Pages
 {
@@ -60,11 +57,11 @@ namespace MuDbToolsGui.Pages
 
             List<MuDbTools.UseCases.Negocio.BuscarBancos.Output.Banco> bancos;
 
-            using (var dbContext = new ObterDBContextGui().Execute())
+            using (var dbContext = new ObterDBContextGui()._())
             {
                 // RBang unwraps the use-case result before .Bancos is read; both filters get the
                 // same term, so a match on either code or name counts.
-                bancos = new MuDbTools.UseCases.Negocio.BuscarBancos().Execute(dbContext, new MuDbTools.UseCases.Negocio.BuscarBancos.Input { CodigoAproximado = termoPesquisa, NomeAproximado = termoPesquisa }).RBang().Bancos;
+                bancos = new MuDbTools.UseCases.Negocio.BuscarBancos()._(dbContext, new MuDbTools.UseCases.Negocio.BuscarBancos.Input { CodigoAproximado = termoPesquisa, NomeAproximado = termoPesquisa }).RBang().Bancos;
 
                 this.Dispatcher.Invoke(() =>
                 {
@@ -106,26 +103,26 @@ namespace MuDbToolsGui.Pages
                         bancoItemLista.BotaoBloquearHabilitado = b.DadosBloqueio == null && b.BloquearAlteracoes == false;
                         // Unlock is offered only to the user who holds the lock; a lock held by
                         // someone else leaves it disabled.
-                        bancoItemLista.BotaoDesabloquearHabilitado = b.DadosBloqueio != null && b.DadosBloqueio.OidUsuario == UsuarioLogado.Obter().Oid;
+                        bancoItemLista.BotaoDesabloquearHabilitado = b.DadosBloqueio != null && b.DadosBloqueio.OidUsuario == UsuarioLogado._().Oid;
                         // Disabled buttons are drawn at 0.5 opacity; each opacity must use the
                         // same condition as its Habilitado flag, or an enabled button will look
                         // disabled.
                         bancoItemLista.OpacidadeBotaoBloquear = b.DadosBloqueio == null && b.BloquearAlteracoes == false ? 1 : 0.5f;
-                        bancoItemLista.OpacidadeBotaoDesbloquear = b.DadosBloqueio?.OidUsuario == UsuarioLogado.Obter().Oid ? 1 : 0.5f;
+                        bancoItemLista.OpacidadeBotaoDesbloquear = b.DadosBloqueio?.OidUsuario == UsuarioLogado._().Oid ? 1 : 0.5f;
 
                         bancoItemLista.Informacoes = obterInformacoesDoBanco(b);
 
                         // Saving needs both the current user's own lock and changes not blocked.
-                        bancoItemLista.BotaoSalvarHabilitado = b.DadosBloqueio?.OidUsuario == UsuarioLogado.Obter().Oid && b.BloquearAlteracoes == false;
-                        bancoItemLista.OpacidadeBotaoSalvar = b.DadosBloqueio?.OidUsuario == UsuarioLogado.Obter().Oid && b.BloquearAlteracoes == false ? 1 : 0.5f;
+                        bancoItemLista.BotaoSalvarHabilitado = b.DadosBloqueio?.OidUsuario == UsuarioLogado._().Oid && b.BloquearAlteracoes == false;
+                        bancoItemLista.OpacidadeBotaoSalvar = b.DadosBloqueio?.OidUsuario == UsuarioLogado._().Oid && b.BloquearAlteracoes == false ? 1 : 0.5f;
 
                         // Editing and deleting are allowed on an unlocked bank or one locked by
                         // the current user.
-                        bancoItemLista.BotaoEditarHabilitado = b.DadosBloqueio == null || b.DadosBloqueio?.OidUsuario == UsuarioLogado.Obter().Oid;
-                        bancoItemLista.OpacidadeBotaoEditar = b.DadosBloqueio == null || b.DadosBloqueio?.OidUsuario == UsuarioLogado.Obter().Oid ? 1 : 0.5f;
+                        bancoItemLista.BotaoEditarHabilitado = b.DadosBloqueio == null || b.DadosBloqueio?.OidUsuario == UsuarioLogado._().Oid;
+                        bancoItemLista.OpacidadeBotaoEditar = b.DadosBloqueio == null || b.DadosBloqueio?.OidUsuario == UsuarioLogado._().Oid ? 1 : 0.5f;
 
-                        bancoItemLista.BotaoExcluirHabilitado = b.DadosBloqueio == null || b.DadosBloqueio?.OidUsuario == UsuarioLogado.Obter().Oid;
-                        bancoItemLista.OpacidadeBotaoExcluir = b.DadosBloqueio == null || b.DadosBloqueio?.OidUsuario == UsuarioLogado.Obter().Oid ? 1 : 0.5f;
+                        bancoItemLista.BotaoExcluirHabilitado = b.DadosBloqueio == null || b.DadosBloqueio?.OidUsuario == UsuarioLogado._().Oid;
+                        bancoItemLista.OpacidadeBotaoExcluir = b.DadosBloqueio == null || b.DadosBloqueio?.OidUsuario == UsuarioLogado._().Oid ? 1 : 0.5f;
 
 
                         bancoItemLista.CodigoExterno = b.CodigoExterno;
@@ -223,9 +220,9 @@ namespace MuDbToolsGui.Pages
                 {
                     try
                     {
-                        using (MuDbToolsDBContext dbContext = new ObterDBContextGui().Execute())
+                        using (MuDbToolsDBContext dbContext = new ObterDBContextGui()._())
                         {
-                            new MuDbTools.UseCases.Negocio.ExcluirBanco().Execute(new MuDbTools.UseCases.Negocio.ExcluirBanco.Input
+                            new MuDbTools.UseCases.Negocio.ExcluirBanco()._(new MuDbTools.UseCases.Negocio.ExcluirBanco.Input
                             {
                                 CodigoBanco = banco.Codigo
                             }, dbContext).RBang();
@@ -235,7 +232,7 @@ namespace MuDbToolsGui.Pages
                     {
                         // Errors are passed to the background-thread handler instead of being
                         // allowed to end the thread unhandled.
-                        TratarExcecaoDesconhecidaDeBackgroundThread.Execute(ex);
+                        TratarExcecaoDesconhecidaDeBackgroundThread._(ex);
                     }
                     finally
                     {
@@ -375,12 +372,12 @@ namespace MuDbToolsGui.Pages
 
             if (resultado == MessageBoxResult.Yes)
             {
-                using (var dbContext = new ObterDBContextGui().Execute())
+                using (var dbContext = new ObterDBContextGui()._())
                 {
-                    var resposta = new MuDbTools.UseCases.Negocio.BloquearBanco().Execute(new MuDbTools.UseCases.Negocio.BloquearBanco.Input
+                    var resposta = new MuDbTools.UseCases.Negocio.BloquearBanco()._(new MuDbTools.UseCases.Negocio.BloquearBanco.Input
                     {
                         CodigoBanco = banco.Codigo,
-                        OidUsuario = UsuarioLogado.Obter().Oid
+                        OidUsuario = UsuarioLogado._().Oid
                     }, dbContext).RBang();
 
                     // Refreshes so that this user gets unlock and save access and loses lock
@@ -398,9 +395,9 @@ namespace MuDbToolsGui.Pages
 
             if (resultado == MessageBoxResult.Yes)
             {
-                using (var dbContext = new ObterDBContextGui().Execute())
+                using (var dbContext = new ObterDBContextGui()._())
                 {
-                    var resposta = new MuDbTools.UseCases.Negocio.DesbloquearBanco().Execute(new MuDbTools.UseCases.Negocio.DesbloquearBanco.Input
+                    var resposta = new MuDbTools.UseCases.Negocio.DesbloquearBanco()._(new MuDbTools.UseCases.Negocio.DesbloquearBanco.Input
                     {
                         CodigoBanco = banco.Codigo
                     }, dbContext).RBang();
