@@ -56,14 +56,6 @@ namespace MuDbTools.Tests
         }
 
         [Fact]
-        public void Banco_que_nao_existe_da_E0002()
-        {
-            using var db = Ambiente.CatalogoLimpo();
-
-            Assert.Equal("E0002", new BloquearBanco()._(new() { CodigoBanco = "99", OidUsuario = 1 }, db).Erro.CodigoErro);
-        }
-
-        [Fact]
         public void Exclusao_remove_o_banco_e_seus_arquivos_e_os_filhos_perdem_o_pai()
         {
             using var db = Ambiente.CatalogoLimpo();

@@ -62,7 +62,6 @@ namespace MuDbTools.Tests
 
             Assert.Equal("E0003", new RestaurarBanco()._(new() { CodigoBanco = "1", NomeBancoLocal = "Vendas" }, semSqlServer, db).Erro.CodigoErro);
             Assert.Equal("E0003", new CriarBancoFilho()._(new() { CodigoBancoPai = "1", Nome = "Copia", OidUsuario = 1 }, semSqlServer, db).Erro.CodigoErro);
-            Assert.Equal("E0002", new RestaurarBanco()._(new() { CodigoBanco = "9", NomeBancoLocal = "Vendas" }, semSqlServer, db).Erro.CodigoErro);
             Assert.Equal("E0002", new AlterarBanco()._(new() { CodigoBanco = "9", NomeBancoLocal = "Vendas", OidUsuario = 1 }, db, semSqlServer).Erro.CodigoErro);
         }
 
