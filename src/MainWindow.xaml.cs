@@ -188,7 +188,8 @@ namespace MuDbToolsGui
                 //fechar a dialog
                 dialog.Close();
                 //resetar a lista de bancos e a tela dobro
-                pgBancos.Content = new BancosPage(this);
+                bancosPage = new BancosPage(this);
+                pgBancos.Content = bancosPage;
             };
             dialog.ShowDialog();
         }

@@ -146,13 +146,15 @@ namespace MuDbToolsGui.Pages
                         this.Dispatcher.Invoke(() =>
                         {
                             loadingWindow.Close();
+                            this.btnBaixar.IsEnabled = true;
                             this.OnFinalizado?.Invoke();
                         });
                     }
                 })).Start();
 
-                // Show, not ShowDialog, so the page stays usable while the download runs; a second
-                // click can start a second restore.
+                // Show, not ShowDialog, so the page stays usable while the download runs; the
+                // button stays disabled until it ends, so no second restore starts.
+                this.btnBaixar.IsEnabled = false;
                 loadingWindow.Show();
             }
         }

@@ -65,6 +65,11 @@ namespace MuDbToolsGui.Pages
 
                 this.Dispatcher.Invoke(() =>
                 {
+                    // A search for text that is no longer in the box is stale: a newer one fills
+                    // the grid.
+                    if (codigoOuNomeInformado != null && codigoOuNomeInformado != this.txtPesquisaCodigoNome.Text.Trim())
+                        return;
+
                     // The source is cleared before the new list is assigned, so the grid rebuilds
                     // its rows even when the row count stays the same.
                     this.dgBancos.ItemsSource = null;
@@ -439,7 +444,14 @@ namespace MuDbToolsGui.Pages
 
                 // Passes the captured text so the search uses what was typed when this delay
                 // began.
-                this.AtualizarListaBancos(codigoOuNomeInformado);
+                try
+                {
+                    this.AtualizarListaBancos(codigoOuNomeInformado);
+                }
+                catch (Exception ex)
+                {
+                    TratarExcecaoDesconhecidaDeBackgroundThread._(ex);
+                }
 
             }, this.pesquisaPorCodigoNomeCancellationTokenSource.Token);
         }

@@ -127,12 +127,9 @@ namespace MuDbToolsGui.Pages
 
                 resultadoEditarDados.RBang();
 
-                // The split does not trim or drop empty entries: "a, b" gives "a" and " b", and
-                // "a,,b" keeps an empty tag.
-                string[]? tagsEditadas = !string.IsNullOrEmpty(txtTags.Text.Trim()) ? txtTags.Text.Trim().Split(',') : null;
-                // An empty field gives null, so clearing every tag never calls EditarTags and the
-                // stored tags stay as they were.
-                if (tagsEditadas is not null && (tagsOriginais is null || !tagsEditadas.SequenceEqual(tagsOriginais)))
+                // Each tag is trimmed and empty ones are dropped; an empty field clears the tags.
+                string[] tagsEditadas = txtTags.Text.Split(',', StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries);
+                if (tagsOriginais is null || !tagsEditadas.SequenceEqual(tagsOriginais))
                 {
                     var usecaseTag = new EditarTags();
 
