@@ -16,11 +16,11 @@ namespace MuDbToolsGui
                 var stackTrace = ObterStackTraceCompleta.@_(e); 
                 new Log("ERRO_DESCONHECIDO").Error("Excecao nao tratada disparada\n" + stackTrace);
 
-                var ventana = new AvisoGeral("Houve um erro inesperado. Um log foi gerado. Contacte o suporte", stackTrace)
+                var aviso = new AvisoGeral("Houve um erro inesperado. Um log foi gerado. Contacte o suporte", stackTrace)
                 {
                     WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen
                 };
-                ventana.ShowDialog();
+                aviso.ShowDialog();
 
             });
         }

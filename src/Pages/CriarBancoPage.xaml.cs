@@ -37,9 +37,9 @@ namespace MuDbToolsGui.Pages
             // may not touch WPF controls.
             string nomeBancoLocal = txtNomeBancoLocal.Text;
             string codigoExterno = txtCodigoExterno.Text;
-            string descricaoCurta = txtNome.Text;
-            string descricaoLonga = txtDescricao.Text;
-            bool usarComoComoNome = chkUsarCodigoComoNome.IsChecked ?? false;
+            string nome = txtNome.Text;
+            string descricao = txtDescricao.Text;
+            bool usarCodigoComoNome = chkUsarCodigoComoNome.IsChecked ?? false;
 
             // The work runs on its own thread so the modal loading window can keep the UI
             // responsive; every result must be marshalled back through Dispatcher.
@@ -64,10 +64,10 @@ namespace MuDbToolsGui.Pages
                         {
                             NomeBancoLocal = nomeBancoLocal,
                             CodigoExterno = codigoExterno,
-                            Nome = descricaoCurta,
-                            Descricao = descricaoLonga,
+                            Nome = nome,
+                            Descricao = descricao,
                             OidUsuario = UsuarioLogado._().Oid,
-                            UsarCodigoComoNome = usarComoComoNome
+                            UsarCodigoComoNome = usarCodigoComoNome
                         }, db, new ObterProximoCodigoBanco(), DadosConexaoSqlServer.ObterDadosConexao());
 
                         if (resultadoCriarNovoBanco.Status == MuDbTools.Utils.StatusOperacao.Falha)

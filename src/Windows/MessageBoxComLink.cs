@@ -58,12 +58,12 @@ namespace MuDbToolsGui.Windows
                     });
                 };
 
-                TextBlock textBlock2 = new() { TextWrapping = TextWrapping.Wrap };
-                textBlock2.Inlines.Add(hyperlink);
+                TextBlock textBlockLink = new() { TextWrapping = TextWrapping.Wrap };
+                textBlockLink.Inlines.Add(hyperlink);
                 // With no link text, the raw link is shown.
                 hyperlink.Inlines.Add(!string.IsNullOrEmpty(textoLink) ? textoLink : link);
 
-                stackPanel.Children.Add(textBlock2);
+                stackPanel.Children.Add(textBlockLink);
             }
 
             messageBox.Content = stackPanel;
