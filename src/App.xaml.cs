@@ -17,18 +17,15 @@ namespace MuDbToolsGui
             // open after every error that reaches this handler.
             e.Handled = true;
 
-            var exception = e.Exception;
-
-
             // Errors with code E0005 show only their own message, with no log entry and no details
             // window.
-            if (exception is ErroResultadoOperacaoException && ((ErroResultadoOperacaoException)exception).Erro.CodigoErro == "E0005")
+            if (e.Exception is ErroResultadoOperacaoException erroResultadoOperacao && erroResultadoOperacao.Erro.CodigoErro == "E0005")
             {
-                MessageBox.Show(((ErroResultadoOperacaoException)exception).Erro.Mensagem);
+                MessageBox.Show(erroResultadoOperacao.Erro.Mensagem);
                 return;
             }
 
-            var stackTrace = ObterStackTraceCompleta.@_(e.Exception);
+            var stackTrace = ObterStackTraceCompleta._(e.Exception);
             new Log("ERRO_DESCONHECIDO").Error("Excecao nao tratada disparada\n" + stackTrace);
 
             var aviso = new AvisoGeral("Houve um erro inesperado. Um log foi gerado. Contacte o suporte", stackTrace);

@@ -43,7 +43,7 @@ namespace MuDbToolsGui
                     return dadosJaCarregados;
                 };
 
-                return new MuDbTools.DB.ObterDBContext().@_(callBackObterDadosDeAcesso);
+                return new MuDbTools.DB.ObterDBContext()._(callBackObterDadosDeAcesso);
             }
         }
     }

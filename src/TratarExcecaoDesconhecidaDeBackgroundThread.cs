@@ -13,7 +13,7 @@ namespace MuDbToolsGui
             System.Windows.Application.Current.Dispatcher.Invoke(() =>
             {
 
-                var stackTrace = ObterStackTraceCompleta.@_(e); 
+                var stackTrace = ObterStackTraceCompleta._(e); 
                 new Log("ERRO_DESCONHECIDO").Error("Excecao nao tratada disparada\n" + stackTrace);
 
                 var aviso = new AvisoGeral("Houve um erro inesperado. Um log foi gerado. Contacte o suporte", stackTrace)

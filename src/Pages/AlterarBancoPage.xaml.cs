@@ -28,7 +28,7 @@ namespace MuDbToolsGui.Pages
 
         private void btnSalvar_Click(object sender, RoutedEventArgs e)
         {
-            Log log = new($"{nameof(btnSalvar_Click)}");
+            Log log = new(nameof(btnSalvar_Click));
 
             // A new dialog is made on every click because a closed window cannot be shown again.
             this.loadingWindow = new Windows.LoadingWindow();
@@ -38,7 +38,7 @@ namespace MuDbToolsGui.Pages
             var descricaoAlteracao = this.txtDescricaoAlteracao.Text.Trim();
             var nomeBancoLocal = this.txtNomeBanco.Text.Trim();
 
-            new System.Threading.Thread(new System.Threading.ThreadStart(() =>
+            new System.Threading.Thread(() =>
             {
                 try
                 {
@@ -65,7 +65,7 @@ namespace MuDbToolsGui.Pages
                         this.OnFinalizado?.Invoke();
                     });
                 }
-            })).Start();
+            }).Start();
 
             // Blocks until the worker's finally closes it.
             this.loadingWindow.ShowDialog();

@@ -110,7 +110,7 @@ namespace MuDbToolsGui.Pages
                 // Captured on the UI thread because the worker cannot read the radio buttons.
                 var nomeDoBancoParaRestaurar = this.ObterNomeDoBancoParaRestaurar();
 
-                new System.Threading.Thread(new System.Threading.ThreadStart(() =>
+                new System.Threading.Thread(() =>
                 {
                     try
                     {
@@ -124,7 +124,7 @@ namespace MuDbToolsGui.Pages
                         };
                         restaurarBanco.OnRestaurandoBackup += () =>
                         {
-                            this.Dispatcher?.Invoke(() => loadingWindow.AtualizarMensagem($"Restaurando backup"));
+                            this.Dispatcher?.Invoke(() => loadingWindow.AtualizarMensagem("Restaurando backup"));
                         };
 
                         using var dbContext = new ObterDBContextGui()._();
@@ -150,7 +150,7 @@ namespace MuDbToolsGui.Pages
                             this.OnFinalizado?.Invoke();
                         });
                     }
-                })).Start();
+                }).Start();
 
                 // Show, not ShowDialog, so the page stays usable while the download runs; the
                 // button stays disabled until it ends, so no second restore starts.

@@ -76,8 +76,6 @@ namespace MuDbToolsGui.Pages
 
                     Func<MuDbTools.UseCases.Negocio.BuscarBancos.Output.Banco, string> obterInformacoesDoBanco = banco =>
                     {
-                        string stringDeRetorno = string.Empty;
-
                         // A null or empty Tags yields no line; otherwise the tags are joined with
                         // commas, e.g. ["a","b"] gives "Tags: a,b".
                         string infoTags = banco.Tags == null || banco.Tags.Count() <= 0 ? string.Empty : $"Tags: {string.Join(",", banco.Tags)}\n";
@@ -88,9 +86,7 @@ namespace MuDbToolsGui.Pages
                         string infoBancoPai = string.IsNullOrEmpty(banco.BancoPai?.Nome) ? string.Empty : $"Copiado do banco {banco.BancoPai.Nome} (código {banco.BancoPai.Codigo}) ";
                         string infoCodigoExterno = string.IsNullOrEmpty(banco.BancoPai?.CodigoExterno) ? string.Empty : $"Cod. Ext. {banco.BancoPai.CodigoExterno}";
 
-                        string str = stringDeRetorno + infoTags + infoBloqueado + infoBancoPai + infoCodigoExterno;
-
-                        return str;
+                        return infoTags + infoBloqueado + infoBancoPai + infoCodigoExterno;
                     };
 
                     this.dgBancos.ItemsSource = bancos.Select(b =>
@@ -203,8 +199,6 @@ namespace MuDbToolsGui.Pages
         {
             var banco = (sender as Button).DataContext as BancoItemLista;
 
-            new Log("BotaoExcluirBancoClicado");
-
             var resultado = System.Windows.MessageBox.Show($"Confirma a exclusão do banco {banco.Codigo}? ESTA OPERAÇÃO É IRREVERSÍVEL", "Confirmação", MessageBoxButton.YesNo, MessageBoxImage.Warning);
 
             if (resultado == MessageBoxResult.Yes)
@@ -303,10 +297,10 @@ namespace MuDbToolsGui.Pages
 
                 var dialogWindow = new DialogWindow(baixarBancoPage, DialogWindow.TamanhoDaJanela.AJUSTAR_AO_CONTEUDO, 600, 800);
 
-                baixarBancoPage.OnFinalizado += new Action(() =>
+                baixarBancoPage.OnFinalizado += () =>
                 {
                     dialogWindow.Close();
-                });
+                };
 
                 // Sets the owner so the dialog is tied to the main window rather than to the
                 // warning window.
@@ -379,7 +373,7 @@ namespace MuDbToolsGui.Pages
             {
                 using (var dbContext = new ObterDBContextGui()._())
                 {
-                    var resposta = new MuDbTools.UseCases.Negocio.BloquearBanco()._(new MuDbTools.UseCases.Negocio.BloquearBanco.Input
+                    new MuDbTools.UseCases.Negocio.BloquearBanco()._(new MuDbTools.UseCases.Negocio.BloquearBanco.Input
                     {
                         CodigoBanco = banco.Codigo,
                         OidUsuario = UsuarioLogado._().Oid
@@ -402,7 +396,7 @@ namespace MuDbToolsGui.Pages
             {
                 using (var dbContext = new ObterDBContextGui()._())
                 {
-                    var resposta = new MuDbTools.UseCases.Negocio.DesbloquearBanco()._(new MuDbTools.UseCases.Negocio.DesbloquearBanco.Input
+                    new MuDbTools.UseCases.Negocio.DesbloquearBanco()._(new MuDbTools.UseCases.Negocio.DesbloquearBanco.Input
                     {
                         CodigoBanco = banco.Codigo
                     }, dbContext).RBang();

@@ -37,8 +37,6 @@ namespace MuDbToolsGui.Pages
 
         private void btnClonar_Click(object sender, RoutedEventArgs e)
         {
-            new Log("ClonarBancoPage.btnClonar_Click");
-
             var resultado = System.Windows.MessageBox.Show(
                 $"Confirma a criação de uma cópia do banco {this.model.NomeBancoPai} (código {this.model.CodigoBancoPai})?",
                 "Confirmação",

@@ -24,8 +24,6 @@ namespace MuDbToolsGui.Pages
 
         private void btnSalvar_Click(object sender, RoutedEventArgs e)
         {
-            new Log("CriarBancoPage.btnSalvar_Click");
-
             var usecase = new CriarNovoBanco();
 
             LoadingWindow loadingWindow = new LoadingWindow();

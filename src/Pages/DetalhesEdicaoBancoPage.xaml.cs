@@ -57,7 +57,7 @@ namespace MuDbToolsGui.Pages
             txtNome.Text = model.DadosBanco.Nome;
             // Tags are shown joined by commas with no spaces, which is also the form the save step
             // splits on.
-            txtTags.Text = (model.DadosBanco.Tags != null && model.DadosBanco.Tags.Count() > 0) ? (string.Join(",", model.DadosBanco.Tags)) : (string.Empty);
+            txtTags.Text = model.DadosBanco.Tags != null && model.DadosBanco.Tags.Count() > 0 ? string.Join(",", model.DadosBanco.Tags) : string.Empty;
 
             // Kept to detect whether the tags were changed before calling EditarTags.
             tagsOriginais = model.DadosBanco.Tags;

@@ -32,7 +32,7 @@ namespace MuDbToolsGui.Pages
             {
                 try
                 {
-                    var resultado = (new RestaurarSnapshot())._(new RestaurarSnapshot.Input()
+                    var resultado = new RestaurarSnapshot()._(new RestaurarSnapshot.Input()
                     {
                         DadosConexao = DadosConexaoSqlServer.ObterDadosConexao() with { Banco = nomeBanco },
                         NomeSnapshot = nomeSnapshot

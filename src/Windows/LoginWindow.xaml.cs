@@ -77,10 +77,10 @@ namespace MuDbToolsGui.Windows
                 {
                     loadingWindow.Close();
 
-                    new MainWindow(new System.Action(() =>
+                    new MainWindow(() =>
                     {
                         this.Close();
-                    })).Show();
+                    }).Show();
                 });
             };
 
@@ -134,7 +134,7 @@ namespace MuDbToolsGui.Windows
                                 // A failed sync logs the error, shows an alert and shuts the
                                 // application down.
                                 log.Error(resultadoSincronizacao.Erro?.Mensagem);
-                                MessageBox.Show($"Erro ao sincronizar dados da intranet. Contacte o suporte");
+                                MessageBox.Show("Erro ao sincronizar dados da intranet. Contacte o suporte");
                                 FecharAplicacao._();
                             }
                         }
