@@ -187,7 +187,7 @@ namespace MuDbToolsGui
             {
                 //fechar a dialog
                 dialog.Close();
-                //resetar a lista de bancos e a tela dobro
+                //resetar a lista de bancos e a tela
                 bancosPage = new BancosPage(this);
                 pgBancos.Content = bancosPage;
             };

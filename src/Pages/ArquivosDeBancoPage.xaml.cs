@@ -45,9 +45,6 @@ namespace MuDbToolsGui.Pages
 
             MessageBox.Show($"Arquivo: {arquivo.NomeArquivo}\nCriado em: {arquivo.CriadoEm:dd/MM/yyyy HH:mm}\nCriado por: {arquivo.CriadoPorNome}\nAlteração: {arquivo.Alteracao}");
         }
-        /// <summary>
-        /// Shared with the other pages through using static.
-        /// </summary>
         public class Model
         {
             public string CodigoBanco { get; set; }

@@ -3,7 +3,6 @@ using MuDbTools.UseCases.Negocio;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using static MuDbToolsGui.Pages.ArquivosDeBancoPage;
 
 namespace MuDbToolsGui.Pages
 {
