@@ -15,8 +15,6 @@ namespace MuDbToolsGui
 
         public MuDbToolsDBContext _()
         {
-            var log = new Log("ObterDBContextGui");
-
             lock(this)
             {
                 // Only the first call fetches from the intranet, and .Result blocks until that

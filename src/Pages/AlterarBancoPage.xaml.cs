@@ -27,8 +27,6 @@ namespace MuDbToolsGui.Pages
 
         private void btnSalvar_Click(object sender, RoutedEventArgs e)
         {
-            Log log = new(nameof(btnSalvar_Click));
-
             // A new dialog is made on every click because a closed window cannot be shown again.
             this.loadingWindow = new Windows.LoadingWindow();
 
